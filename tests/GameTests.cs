@@ -165,8 +165,7 @@ public class GameTests
         Program.Run("detonate");
         Target host = (Target)Object.FindObjectOfType(typeof(Target));
         host.InBlast();
-        Program.Run("click 5 0");
-        Assert.StartsWith("Target 2,0 5.00 0.00 Target host", Line(Program.Run("wait 1.5"), "Target 2,0"));
+        Assert.Contains(" Target host ring Zombie", Program.Run("wait 0.1"));
     }
 
     [Fact]
