@@ -49,7 +49,7 @@ public class CameraFollow : MonoBehaviour
 		}
         // Without a leash the camera drifts toward the ground point under the cursor; if the
         // raycast misses, hit.point stays zero.
-        if (hasLeash && follow.gameObject)
+        if (hasLeash && follow)
         {
             transform.position = Vector3.Lerp(transform.position, follow.position + Offset, speed * Time.deltaTime);
         } else

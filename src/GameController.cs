@@ -18,6 +18,8 @@ public class GameController : MonoBehaviour
     public float defaultDelay = 2f;
     private float curDelay = 2f;
     private Target[] targets;
+    // Targets that died or burst and are still in the scene, counted by numUnitsHealthy.
+    private int ndead;
     public Texture buttonTexture;
 
 
@@ -30,6 +32,7 @@ public class GameController : MonoBehaviour
     int numUnitsHealthy()
     {
         int nhealthy = 0;
+        ndead = 0;
         // Refreshes the array so destroyed targets drop out before counting.
         targets = (Target[])FindObjectsOfType(typeof(Target));
         for (int i = 0; i < targets.Length; ++i)
@@ -37,6 +40,10 @@ public class GameController : MonoBehaviour
             if (targets[i].IsHealthy())
             {
                 ++nhealthy;
+            }
+            else if (targets[i].IsDead())
+            {
+                ++ndead;
             }
         }
         return nhealthy;
@@ -103,9 +110,9 @@ public class GameController : MonoBehaviour
     public void UnitExplodedNoCasualties()
     {
         int healthy = numUnitsHealthy();
-        // Minus one because the target that just died or burst is still counted; e.g. 5 targets, 4
-        // healthy means no new infection.
-        int allTarget = targets.Length - 1;
+        // Minus the targets that died or burst, as they are still counted; e.g. 5 targets, 1 burst,
+        // 4 healthy means no new infection.
+        int allTarget = targets.Length - ndead;
         if ( healthy == allTarget )
         {
             curState = gameState.waiting;
@@ -127,7 +134,7 @@ public class GameController : MonoBehaviour
     public void UnitDead()
     {
         int healthy = numUnitsHealthy();
-        int allTarget = targets.Length - 1;
+        int allTarget = targets.Length - ndead;
         if (healthy == allTarget)
         {
             curState = gameState.waiting;

@@ -204,15 +204,18 @@ public class Patient0 : MonoBehaviour
 
     /// <summary>
     /// The explosion prefab spawns here and performs the infection; the state switches to popping
-    /// before the next Update.
+    /// before the next Update. A dead or burst patient zero does nothing.
     /// </summary>
     public void Clicked()
     {
-        cam.Shake();
-        cam.breakLeash();
-        Instantiate(explosion, transform.position, Quaternion.identity);
-        curState = Pstate.popping;
-        Destroy(gameObject.GetComponent<SpriteRenderer>());
+        if (curState != Pstate.dead && curState != Pstate.popping)
+        {
+            cam.Shake();
+            cam.breakLeash();
+            Instantiate(explosion, transform.position, Quaternion.identity);
+            curState = Pstate.popping;
+            Destroy(gameObject.GetComponent<SpriteRenderer>());
+        }
     }
 
     void OnMouseDown()

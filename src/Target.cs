@@ -61,6 +61,15 @@ public class Target : MonoBehaviour
         return false;
     }
 
+    public bool IsDead()
+    {
+        if( curState == InfState.dying || curState == InfState.popping)
+        {
+            return true;
+        }
+        return false;
+    }
+
     void Step()
     {
         aud.Play();
@@ -242,8 +251,9 @@ public class Target : MonoBehaviour
         Destroy(gameObject.GetComponent<BoxCollider>());
         Destroy(rad);
         dead = true;
-        // Reached only from dying; a bursting host already reported HostDead in Clicked.
-        if (curState == InfState.host)
+        // Only a host has a ring, destroyed at the end of the frame; a bursting host already
+        // reported HostDead in Clicked.
+        if (rad && curState == InfState.dying)
         {
             gc.HostDead();
         }

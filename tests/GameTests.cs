@@ -70,6 +70,15 @@ public class GameTests
         Program.Run("detonate");
         Assert.Contains(" DeathE", Line(Program.Run("wait 1.9"), "Patient0"));
         Assert.DoesNotContain("DeathE", Line(Program.Run("wait 0.2"), "Patient0"));
+
+        // A host's blast that infects no one while the host before it still lies in the scene.
+        Program.Start("2,0", "6,0", "30,0");
+        Program.Run("detonate");
+        Program.Run("click 7 0");
+        Program.Run("wait 3.4");
+        Program.Run("detonate");
+        Program.Run("detonate");
+        Assert.Contains(" healthy", Line(Program.Run("wait 2.1"), "Target 2,0"));
     }
 
     [Fact]
@@ -107,10 +116,15 @@ public class GameTests
     [Fact]
     public void InfectedTargetsCountDownDieAndAreRemoved()
     {
-        Program.Start("2,0", "4,3", "12,0");
+        // 4,0, infected by patient zero, is made the host by the next blast and dies while 9,0 is
+        // still infected: it is removed as the level plays on, with the camera on its leash.
+        Program.Start("2,0", "4,0", "9,0", "30,0");
         Program.Run("detonate");
-        Assert.Contains(" Target infected DeathN outline 1.00 0.00 0.00", Line(Program.Run("wait 5.1"), "Target 4,3"));
-        Assert.Null(Line(Program.Run("wait 3.3"), "Target 4,3"));
+        Program.Run("click 6 0");
+        Program.Run("wait 3.4");
+        Program.Run("detonate");
+        Assert.Contains(" Target infected Zombie DeathN outline 1.00 0.00 0.00", Line(Program.Run("wait 1.7"), "Target 4,0"));
+        Assert.Null(Line(Program.Run("wait 3.3"), "Target 4,0"));
     }
 
     [Fact]
@@ -156,6 +170,11 @@ public class GameTests
         Program.Run("detonate");
         Assert.Contains(" DeathE", Line(Program.Run("wait 1.9"), "Target 2,0"));
         Assert.Contains(" healthy", Line(Program.Run("wait 0.2"), "Target 2,0"));
+
+        // The host and the last infected target die in the same frame.
+        Program.Start("2,0", "4,3", "12,0");
+        Program.Run("detonate");
+        Assert.Contains(" healthy", Line(Program.Run("wait 7.3"), "Target 4,3"));
     }
 
     [Fact]

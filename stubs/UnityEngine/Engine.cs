@@ -152,7 +152,7 @@ namespace UnityEngine
             obj.destroyed = true;
             if (obj is Component component)
             {
-                component.gameObject.components.Remove(component);
+                component.owner.components.Remove(component);
             }
             if (obj is GameObject go)
             {

@@ -135,7 +135,14 @@ namespace UnityEngine
 
     public class Component : Object
     {
-        public GameObject gameObject { get; internal set; }
+        internal GameObject owner;
+
+        // As in the engine, a destroyed component can't reach its object.
+        public GameObject gameObject
+        {
+            get { return destroyed ? throw new InvalidOperationException(GetType().Name + " has been destroyed") : owner; }
+            internal set { owner = value; }
+        }
 
         public Transform transform
         {
