@@ -12,25 +12,25 @@ public class Attack: MonoBehaviour
 
     void Start()
     {
-        int closest = -1;
-        bool hasClosest = false;
+        int firstTarget = -1;
+        bool hasFirstTarget = false;
         hitColliders = Physics.OverlapSphere(transform.position, burstRadius);
         gc = (GameController)FindObjectOfType(typeof(GameController));	
         for (int i = 0; i < hitColliders.Length; ++i)
         {
             if (hitColliders[i].CompareTag("Target"))
             {
-                if(!hasClosest)
+                if(!hasFirstTarget)
                 {
-                    hasClosest = true;
-                    closest = i;
+                    hasFirstTarget = true;
+                    firstTarget = i;
                 }
                 hitColliders[i].GetComponent<Target>().InBlast();
             }
         }
-        if (closest >= 0)
+        if (firstTarget >= 0)
         {
-            hitColliders[closest].GetComponent<Target>().InstantHost();
+            hitColliders[firstTarget].GetComponent<Target>().InstantHost();
         } else {
             // No target was hit, so the controller checks whether the chain has broken.
             gc.UnitExplodedNoCasualties();
