@@ -149,7 +149,7 @@ public class GameController : MonoBehaviour
             pat.Clicked();
         }
         // Triggers every current host, along with patient zero if present.
-        int healthy = numUnitsHealthy();
+        numUnitsHealthy();
         for (int i = 0; i < targets.Length; ++i)
         {
             if (targets[i].isHost())
